@@ -1,0 +1,74 @@
+using Microsoft.Win32;
+using Object_Desktop_Manager.Program;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Object_Desktop_Manager.Views
+{
+    /// <summary>
+    /// Interaction logic for FileOptions.xaml
+    /// </summary>
+    public partial class FileOptions : UserControl
+    {
+        public FileOptions()
+        {
+            InitializeComponent();
+            InitializeProperties();
+        }
+
+        private void InitializeProperties()
+        {
+            this.textBoxDownloadLocation.Text = Options.DownloadLocation;
+        }
+
+        private void SaveProperties()
+        {
+            Options.DownloadLocation = this.textBoxDownloadLocation.Text;
+        }
+
+        private void Browse_Click(object sender, RoutedEventArgs e)
+        {
+            var folderPicker = new OpenFileDialog();
+            // OpenFileDialog picks a file, not a folder, so the stored location is the chosen
+            // file's path.
+            folderPicker.InitialDirectory = this.textBoxDownloadLocation.Text;
+
+            if (folderPicker.ShowDialog() == true)
+            {
+                this.textBoxDownloadLocation.Text = folderPicker.FileName;
+            }
+        }
+
+        private void OpenFolder_Click(object sender, RoutedEventArgs e)
+        {
+            var folder = this.textBoxDownloadLocation.Text;
+
+            if (!string.IsNullOrEmpty(folder))
+            {
+                Process prc = new Process();
+                prc.StartInfo.FileName = Path.Combine(Environment.GetEnvironmentVariable("WINDIR"), "explorer.exe");
+                // Embedded quotes are stripped and the path is wrapped in quotes, so paths with
+                // spaces reach explorer as one argument.
+                prc.StartInfo.Arguments = "\"" + folder.Replace("\"", string.Empty) + "\"";
+                prc.Start();
+            }
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            // Cancel reloads the saved location, throwing away unapplied edits before the panel
+            // closes.
+            InitializeProperties();
+            Program.Common.GetMainWindow()?.ToggleFileOptions();
+        }
+
+        private void Apply_Click(object sender, RoutedEventArgs e)
+        {
+            SaveProperties();
+            Program.Common.GetMainWindow()?.ToggleFileOptions();
+        }
+    }
+}
