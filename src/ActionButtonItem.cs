@@ -1,4 +1,4 @@
-using Object_Desktop_Manager.Model.Product;
+using static Object_Desktop_Manager.Model.Product;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
 

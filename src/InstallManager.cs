@@ -94,6 +94,8 @@ namespace Object_Desktop_Manager
             // for any AddJob that arrives meanwhile.
             currentJob.State = JobStates.Executing;
             Application.Current.Dispatcher.BeginInvoke(currentJob.SetProductStateCallback, Product.States.Installing);
+            if (!Options.DoNotMinimize)
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => Application.Current.MainWindow.WindowState = WindowState.Minimized));
 
             // This is a plain thread running an async void method. After the first await, the rest
             // continues off this thread, and errors thrown there are seen only by the catch blocks

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using ObjectDesktop.Security;
 using Object_Desktop_Manager.Model;
 using System;
 using System.Collections.Generic;
@@ -28,7 +27,6 @@ using MvvmGlobals = GalaSoft.MvvmLight.Messaging;
 using System.Web.Services.Description;
 using Object_Desktop_Manager.ViewModel.Dialogs;
 using System.Security.Policy;
-using Object_Desktop_Manager.DataAccess;
 using System.Net.Cache;
 using System.ServiceModel;
 using System.Web;
@@ -360,7 +358,7 @@ namespace Object_Desktop_Manager
                         }
 
                         // Add products to primary list sorted by sort level and name attributes.
-                        foreach (Product item in productLists[0].Where(x => !_PrimaryProducts.Any(y => y.ProductId == x.ProductId)).OrderBy(y => y.Sort).ThenBy(z => z.Name))
+                        foreach (Product item in productLists[0].Where(x => x.ProductId != 1 && !_PrimaryProducts.Any(y => y.ProductId == x.ProductId)).OrderBy(y => y.Sort).ThenBy(z => z.Name))
                         {
                             this._PrimaryProducts.Add(item);
                             item.InitializeUIElements();
@@ -416,7 +414,7 @@ namespace Object_Desktop_Manager
                             // Gives the toast 2.5 s on screen before the quiet install begins.
                             await Task.Delay(2500);
                             Logger.Error.Log("Auto Install " + product.Name);
-                            product.DownloadAndInstall(RunSetupQuietMode: true);
+                            product.DownloadAndInstall(installAfterDownload: true);
                         }
                     }
                 }
@@ -959,7 +957,7 @@ namespace Object_Desktop_Manager
         /// Clears silent start, then either hands off to an already running instance or shows and
         /// restores this window.
         /// </summary>
-        private void ShowMe()
+        public void ShowMe()
         {
             Options.IsSilentStart = false;
             // When this process is a second instance and not a UAC restart, it asks the first

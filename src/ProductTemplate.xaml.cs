@@ -4,11 +4,11 @@ namespace Object_Desktop_Manager
 	public partial class ProductTemplate : ResourceDictionary
 	{
 		/// <summary>
-		/// Code-behind for a resource dictionary that is currently empty; it only exists so the
-		/// XAML x:Class has a type to bind to.
+		/// Code-behind of the dictionary that holds the product list's item template.
 		/// </summary>
 		public ProductTemplate()
 		{
+			InitializeComponent();
 		}
 	}
 }

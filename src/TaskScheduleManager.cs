@@ -33,7 +33,7 @@ namespace Object_Desktop_Manager
 
             DateTime startTime;
 
-            using (TaskService ts = new TaskService(null, null, null, null, false))
+            using (TaskService ts = new TaskService(null, null, null, (string)null, false))
             {
                 try
                 {
@@ -218,7 +218,7 @@ namespace Object_Desktop_Manager
         public static void DeleteScheduledTask()
         {
 
-            using (TaskService ts = new TaskService(null, null, null, null, false))
+            using (TaskService ts = new TaskService(null, null, null, (string)null, false))
             {
                 try
                 {

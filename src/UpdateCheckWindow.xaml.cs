@@ -63,7 +63,7 @@ namespace Object_Desktop_Manager
                 cfg.Dispatcher = System.Windows.Application.Current.Dispatcher;
             });
 
-            InvokeSetMessage(Resources.UpdateCheckWindow_CheckingUpdatesMessage);
+            InvokeSetMessage(Properties.Resources.UpdateCheckWindow_CheckingUpdatesMessage);
         }
 
         #endregion
@@ -131,7 +131,7 @@ namespace Object_Desktop_Manager
                         httpResponse?.Close();
                     }
 
-                    InvokeSetMessage(Resources.UpdateCheckWindow_DownloadingMessage);
+                    InvokeSetMessage(Properties.Resources.UpdateCheckWindow_DownloadingMessage);
 
                     Options.LastUpdateCheck = DateTime.Now.AddMinutes(-32);
 
@@ -262,7 +262,7 @@ namespace Object_Desktop_Manager
 
         private void UpdateDownloadComplete()
         {
-            InvokeSetMessage(Resources.UpdateCheckWindow_UpdatingMessage);
+            InvokeSetMessage(Properties.Resources.UpdateCheckWindow_UpdatingMessage);
 
             var downloadedUpdate = odntProduct.Path_Downloads;
             var updatePath = System.IO.Path.Combine(Application.StartupPath, "ObjectDesktopManagerUpdate.exe");

@@ -211,4 +211,243 @@ namespace Object_Desktop_Manager.AccountServices {
             return base.Channel.LegacyGetAuthenticationTicketAsync(accountId);
         }
     }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="UserTokenResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class UserTokenResponse : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private int StatusCodeField;
+        
+        private string UserTokenField;
+        
+        private Object_Desktop_Manager.AccountServices.ServiceError LastErrorField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int StatusCode {
+            get {
+                return this.StatusCodeField;
+            }
+            set {
+                if ((this.StatusCodeField.Equals(value) != true)) {
+                    this.StatusCodeField = value;
+                    this.RaisePropertyChanged("StatusCode");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string UserToken {
+            get {
+                return this.UserTokenField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.UserTokenField, value) != true)) {
+                    this.UserTokenField = value;
+                    this.RaisePropertyChanged("UserToken");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public Object_Desktop_Manager.AccountServices.ServiceError LastError {
+            get {
+                return this.LastErrorField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.LastErrorField, value) != true)) {
+                    this.LastErrorField = value;
+                    this.RaisePropertyChanged("LastError");
+                }
+            }
+        }
+        
+        [field: System.NonSerializedAttribute()]
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="ServiceError", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class ServiceError : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private string MessageField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Message {
+            get {
+                return this.MessageField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.MessageField, value) != true)) {
+                    this.MessageField = value;
+                    this.RaisePropertyChanged("Message");
+                }
+            }
+        }
+        
+        [field: System.NonSerializedAttribute()]
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SDCAccountInfoResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class SDCAccountInfoResponse : object, System.ComponentModel.INotifyPropertyChanged {
+        
+        private string NickField;
+        
+        private string AvatarUrlField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Nick {
+            get {
+                return this.NickField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.NickField, value) != true)) {
+                    this.NickField = value;
+                    this.RaisePropertyChanged("Nick");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string AvatarUrl {
+            get {
+                return this.AvatarUrlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.AvatarUrlField, value) != true)) {
+                    this.AvatarUrlField = value;
+                    this.RaisePropertyChanged("AvatarUrl");
+                }
+            }
+        }
+        
+        [field: System.NonSerializedAttribute()]
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="AuthenticateRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class AuthenticateRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="AuthenticateResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class AuthenticateResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="CheckUserNameRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class CheckUserNameRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="CheckUserNameResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class CheckUserNameResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="CreateAccountRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class CreateAccountRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="CreateAccountResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class CreateAccountResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="GetAccountStatusRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class GetAccountStatusRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="GetAccountStatusResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class GetAccountStatusResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SendEmailValidationRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class SendEmailValidationRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SendEmailValidationResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class SendEmailValidationResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SendPasswordResetRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class SendPasswordResetRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SendPasswordResetResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class SendPasswordResetResponse : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="ValidateEmailRequest", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class ValidateEmailRequest : object {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="ValidateEmailResponse", Namespace="http://schemas.datacontract.org/2004/07/Jalmetro.Accounts")]
+    [System.SerializableAttribute()]
+    public partial class ValidateEmailResponse : object {
+    }
 }

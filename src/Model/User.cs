@@ -220,7 +220,7 @@ namespace Object_Desktop_Manager.Model
                 // replace it with the server's serial.
                 Options.ProductKey = productKey.ToUpper();
 
-                var userResponse = await accountService.GetDALTEDORAccountInfoAsync(token);
+                var userResponse = await accountService.GetSDCAccountInfoAsync(token);
 
                 if (userResponse != null)
                 {
@@ -317,7 +317,7 @@ namespace Object_Desktop_Manager.Model
 
                 Options.MachineDecryptedToken = token;
 
-                var userResponse = await accountService.GetDALTEDORAccountInfoAsync(token);
+                var userResponse = await accountService.GetSDCAccountInfoAsync(token);
 
                 if (userResponse != null)
                 {
@@ -358,7 +358,7 @@ namespace Object_Desktop_Manager.Model
             try
             {
                 var accountService = new AccountServices.ServiceClient();
-                var userResponse = await accountService.GetDALTEDORAccountInfoAsync(Options.MachineDecryptedToken);
+                var userResponse = await accountService.GetSDCAccountInfoAsync(Options.MachineDecryptedToken);
 
                 if (userResponse == null)
                 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Object_Desktop_Manager.Utilities;
 
@@ -309,6 +310,11 @@ namespace Object_Desktop_Manager.ViewModel
             }
 
             return true;
+        }
+
+        protected bool Set<T>(Expression<Func<T>> propertyExpression, ref T fieldRef, T newValue)
+        {
+            return Set(((MemberExpression)propertyExpression.Body).Member.Name, ref fieldRef, newValue);
         }
 
         public void Reset()

@@ -31,14 +31,12 @@ namespace Object_Desktop_Manager.Views
 
         private void Browse_Click(object sender, RoutedEventArgs e)
         {
-            var folderPicker = new OpenFileDialog();
-            // OpenFileDialog picks a file, not a folder, so the stored location is the chosen
-            // file's path.
-            folderPicker.InitialDirectory = this.textBoxDownloadLocation.Text;
+            var folderPicker = new System.Windows.Forms.FolderBrowserDialog();
+            folderPicker.SelectedPath = this.textBoxDownloadLocation.Text;
 
-            if (folderPicker.ShowDialog() == true)
+            if (folderPicker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                this.textBoxDownloadLocation.Text = folderPicker.FileName;
+                this.textBoxDownloadLocation.Text = folderPicker.SelectedPath;
             }
         }
 

@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.Windows;
-using Object_Desktop_Manager.ViewModel.UpdateManager;
 using System.Windows.Controls;
 using Object_Desktop_Manager.Program;
 using Object_Desktop_Manager.ViewModel;

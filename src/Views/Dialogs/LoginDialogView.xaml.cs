@@ -66,20 +66,4 @@ namespace Object_Desktop_Manager.Views.Dialogs
             e.Handled = true;
         }
     }
-
-    /// <summary>
-    /// XAML cannot use a generic type as its root element, so this non-generic class fixes
-    /// BaseMetroDialog to the view model.
-    /// </summary>
-    public class LoginDialogView_UserControl : BaseMetroDialog<LoginDialogViewModel>
-    {
-        public LoginDialogView_UserControl()
-        {
-        }
-
-        public LoginDialogView_UserControl(LoginDialogViewModel viewModel)
-            : base(viewModel)
-        {
-        }
-    }
 }
