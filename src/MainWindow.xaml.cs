@@ -120,6 +120,17 @@ namespace Object_Desktop_Manager
 
         #endregion
 
+        #region Window Chrome
+
+        // The window has no caption (ShowMe clears it too), so the header moves it.
+        private void Header_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) => DragMove();
+
+        private void Minimize_Click(object sender, RoutedEventArgs e) => WindowState = WindowState.Minimized;
+
+        private void Close_Click(object sender, RoutedEventArgs e) => Close();
+
+        #endregion
+
         #region Sections
 
         private void PopularHeader_Click(object sender, RoutedEventArgs e)

@@ -215,6 +215,7 @@ namespace Object_Desktop_Manager.Program
 
         private static readonly object _ProcessesLock = new object();
         private static Process[] _Processes;
+        private static Process[] _WindowProcesses;
         private static DateTime _ProcessesTime;
 
         /// <summary>
@@ -223,25 +224,24 @@ namespace Object_Desktop_Manager.Program
         /// </summary>
         public static Process[] GetProcessListCached(bool includeBackgroundProcesses = false)
         {
-            Process[] processes;
             lock (_ProcessesLock)
             {
                 if (_Processes == null || (DateTime.Now - _ProcessesTime).TotalSeconds >= 5)
                 {
                     _Processes = Process.GetProcesses();
+                    _WindowProcesses = null;
                     _ProcessesTime = DateTime.Now;
                 }
-                processes = _Processes;
+
+                if (includeBackgroundProcesses)
+                    return _Processes;
+
+                return _WindowProcesses ?? (_WindowProcesses = _Processes.Where(p =>
+                {
+                    try { return p.MainWindowHandle != IntPtr.Zero; }
+                    catch (Exception) { return false; }
+                }).ToArray());
             }
-
-            if (includeBackgroundProcesses)
-                return processes;
-
-            return processes.Where(p =>
-            {
-                try { return p.MainWindowHandle != IntPtr.Zero; }
-                catch (Exception) { return false; }
-            }).ToArray();
         }
 
         /// <summary>
