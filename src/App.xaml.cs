@@ -118,7 +118,7 @@ namespace Object_Desktop_Manager
 
         /// <summary>
         /// A /uac restart waits briefly for the instance that started it to end. A second instance
-        /// asks the first one to show itself; its update check then closes it.
+        /// not started with /s asks the first one to show itself; its update check then closes it.
         /// </summary>
         private static void CheckSingleInstance()
         {
@@ -136,7 +136,7 @@ namespace Object_Desktop_Manager
             }
 
             IsSecondInstance = !createdNew;
-            if (IsSecondInstance && !Options.IsUACRestart)
+            if (IsSecondInstance && !Options.IsUACRestart && !Options.IsSilentStart)
             {
                 int recipients = (int)Win32.BSM.Applications;
                 Win32.BroadcastSystemMessage(Win32.BSF.PostMessage | Win32.BSF.ForceIfHung | Win32.BSF.NoTimeout, ref recipients, WM_SHOWFIRSTINSTANCE, 0, 0);

@@ -10,7 +10,9 @@ namespace Object_Desktop_Manager
     public static class ApplicationRegistryManager
     {
 
-        static List<InstallServices.JalmetroRegistryEntry> registryList = new List<InstallServices.JalmetroRegistryEntry>();
+        // Each thread fills its own list, so scans that run side by side do not mix.
+        [ThreadStatic]
+        static List<InstallServices.JalmetroRegistryEntry> registryList;
 
         public static List<InstallServices.JalmetroRegistryEntry> GetApplicationRegistry(bool validateExecutables)
         {

@@ -145,12 +145,12 @@ namespace Object_Desktop_Manager
         /// <param name="dialogViewModel">The dialog view model.</param>
         /// <param name="cancelActiveDialog">if set to <c>true</c> [cancel active dialog]. [Cancels the active dialog]</param>
         /// <returns></returns>
-        public static Task OpenDialog<T>(T dialogViewModel, bool cancelActiveDialog = true)
+        public static async Task OpenDialog<T>(T dialogViewModel, bool cancelActiveDialog = true)
             where T : BaseDialogViewModel
         {
-            // Cancel any active dialogs
+            // Cancel the active dialog and wait for its close, so that close cannot hide the new one.
             if (cancelActiveDialog && _activeDialog != null)
-                return CancelDialog();
+                await CancelDialog();
 
             var t = DispatcherHelper.UIDispatcher.BeginInvoke(new Action(() =>
             {
@@ -177,7 +177,7 @@ namespace Object_Desktop_Manager
             // The active dialog is set before the UI work runs, so IsDialogOpen is true at once.
             _activeDialog = dialogViewModel;
 
-            return t;
+            await t;
         }
 
         #endregion

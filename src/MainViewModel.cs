@@ -217,10 +217,16 @@ namespace Object_Desktop_Manager
             }
             else
             {
-                // got state
-                InitializeProducts_Callback(new List<List<Product>>() {
+                // got state; no download or install runs yet, so a saved one is put back
+                var savedLists = new List<List<Product>>() {
                     Program.Common.State.PrimaryProducts, Program.Common.State.SecondaryProducts, Program.Common.State.LegacyProducts
-                },true);
+                };
+                foreach (Product product in savedLists.SelectMany(x => x).Where(x => x.State >= Product.States.DownQueued && x.State <= Product.States.Queued))
+                {
+                    product.State = product.InitializeState();
+                    product.ActionButtonVisiblity = Visibility.Visible;
+                }
+                InitializeProducts_Callback(savedLists, true);
             }
             // An empty saved list still counts as a failed load, even though it was shown.
             if (Program.Common.State.PrimaryProducts == null || Program.Common.State.PrimaryProducts.Count == 0)

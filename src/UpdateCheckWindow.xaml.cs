@@ -235,7 +235,7 @@ namespace Object_Desktop_Manager
 
         private void CloseForm()
         {
-            if(App.IsShuttingDown)
+            if(App.IsShuttingDown || Program.Common.GetMainWindow() != null)
                 return;
             else if(App.IsSecondInstance)
             {

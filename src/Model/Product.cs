@@ -511,8 +511,12 @@ namespace Object_Desktop_Manager.Model
         {
             DispatcherHelper.UIDispatcher.Invoke(() =>
             {
-                _ProgressPanel = new ProgressControlData();
-                _ProgressPanel.CancelEvent += ProgressPanel_Cancel;
+                // A re-sort calls this again; the panel of a running download is kept.
+                if (_ProgressPanel == null)
+                {
+                    _ProgressPanel = new ProgressControlData();
+                    _ProgressPanel.CancelEvent += ProgressPanel_Cancel;
+                }
 
                 MenuItems = new List<FrameworkElement>()
                 {
@@ -566,6 +570,7 @@ namespace Object_Desktop_Manager.Model
         }
 
         private string _LastDownloadMessage = string.Empty;
+        private bool _AutoRunAfterInstall;
         /// <summary>Data initiation, download install</summary>
         public bool DownloadAndInstall(bool installAfterDownload)
         {
@@ -654,13 +659,13 @@ namespace Object_Desktop_Manager.Model
                 bool uacAccepted = false;
                 try
                 {
-                    // State is saved before the restart and further saves are then disabled, so
-                    // the shutdown that follows cannot overwrite the saved state with the
-                    // DownQueued state set above.
+                    // State is saved before the restart and, once the prompt is accepted, further
+                    // saves are disabled, so the shutdown that follows does not overwrite it. The
+                    // saved DownQueued state is put back when the elevated copy loads it.
                     Program.Common.SaveState((MainWindow)System.Windows.Application.Current.MainWindow);
-                    Options.AllowSaveState = false;
 
                     Process.Start(start);
+                    Options.AllowSaveState = false;
                     uacAccepted = true;
 
                     Logger.Error.Log(Logger.LoggerTypes.Info, this.Name + " - UAC accepted");
@@ -812,9 +817,10 @@ namespace Object_Desktop_Manager.Model
             InitiateInstallAfterDownload = false;
 
             // The auto-install id is cleared once its download ends in any result, so a later
-            // restart does not try to install it again.
+            // restart does not try to install it again; the install that follows still starts it.
             if (Options.AutoInstallProductId == ProductId)
             {
+                _AutoRunAfterInstall = true;
                 Options.AutoInstallProductId = 0;
             }
         }
@@ -888,9 +894,10 @@ namespace Object_Desktop_Manager.Model
             // auto-install option.
             ProgressPanel.ProgressValue = 95;
             InitiateInstallAfterDownload = false;
+            bool autoRun = _AutoRunAfterInstall;
+            _AutoRunAfterInstall = false;
             var task = Task.Run(() =>
             {
-                bool autoRun = (ProductId == Options.AutoInstallProductId);
                 ProductManager.UpdateProductData(UpdateMe_Callback, User.LoadUserFromRegistry(), ProductId, autoRun);
             });
         }
@@ -1447,7 +1454,8 @@ namespace Object_Desktop_Manager.Model
         #region "commands"
         /// <summary>
         /// Menu commands are disabled while the main view model is missing or initializing, and
-        /// when no menu item is visible.
+        /// when the built menu has no visible item. A MenuItem asks this as its command is set,
+        /// while the menu is still being built.
         /// </summary>
         private bool CanExecute_MenuActionCommand()
         {
@@ -1471,7 +1479,7 @@ namespace Object_Desktop_Manager.Model
                 return false;
             }
 
-            return MenuItems.Any(x => x.Visibility == Visibility.Visible);
+            return MenuItems == null || MenuItems.Any(x => x.Visibility == Visibility.Visible);
         }
 
 
@@ -1619,7 +1627,9 @@ namespace Object_Desktop_Manager.Model
                 MainWindow mainWindow = ((MainWindow)System.Windows.Application.Current.MainWindow);
                 mainWindow.Vm.InitializeProducts_Callback(productLists, clearInitializeFlag);
 
-                ExecuteCommand_Install_Begin();
+                // The refreshed lists hold new products; the install runs on the listed one.
+                var product = mainWindow.Vm.PrimaryProducts.Concat(mainWindow.Vm.SecondaryProducts).Concat(mainWindow.Vm.LegacyProducts).FirstOrDefault(x => x.ProductId == ProductId);
+                (product ?? this).ExecuteCommand_Install_Begin();
             });
 
         }

@@ -17,6 +17,7 @@ namespace Object_Desktop_Manager.Views
         {
             InitializeComponent();
             InitializeProperties();
+            IsVisibleChanged += (s, e) => { if (IsVisible) InitializeProperties(); };
         }
 
         private void InitializeProperties()

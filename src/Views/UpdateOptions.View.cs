@@ -28,6 +28,7 @@ namespace Object_Desktop_Manager.Views
     {
       InitializeComponent();
       this.InitializeProperties();
+      this.IsVisibleChanged += (s, e) => { if (this.IsVisible) this.InitializeProperties(); };
     }
 
     /// <summary>

@@ -78,5 +78,15 @@ namespace Object_Desktop_Manager.Tests
             Assert.Equal(FileVersionInfo.GetVersionInfo(Path.Combine(_Folder, "shown.exe")).FileVersion, shown.FileVersion);
             Assert.False(string.IsNullOrEmpty(shown.FileVersion));
         }
+
+        [Fact]
+        public void ScansSideBySideEachReturnOneWholeScan()
+        {
+            // The two fetches of a first start scan at the same time.
+            var scans = Enumerable.Range(0, 40).AsParallel().WithDegreeOfParallelism(4)
+                .Select(x => string.Join(",", OurEntries(false).Select(y => y.EXE))).ToArray();
+
+            Assert.All(scans, x => Assert.Equal("missing.exe,shown.exe", x));
+        }
     }
 }
