@@ -40,7 +40,7 @@ namespace Object_Desktop_Manager
             HwndSource.FromHwnd(new WindowInteropHelper(this).EnsureHandle()).AddHook(WndProc);
 
             var suppressLogonDate = Options.SuppressLogonDate;
-            if (string.IsNullOrEmpty(Vm.User?.Token) && !Options.DisableInitialLogin && !Options.IsSilentStart
+            if (string.IsNullOrEmpty(Vm.User?.Token) && !Options.DisableInitialLogin && !Options.IsSilentStart && !DialogService.IsDialogOpen
                 && (suppressLogonDate == null || suppressLogonDate < DateTime.Now.AddDays(-7)))
             {
                 Vm.ShowProductLogin();

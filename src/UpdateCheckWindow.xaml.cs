@@ -148,14 +148,15 @@ namespace Object_Desktop_Manager
                             var success = false;
                             try
                             {
-                                Options.AllowSaveState = false;
                                 Process.Start(processInfo);
+                                Options.AllowSaveState = false;
 
                                 success = true;
                             }
                             catch (System.ComponentModel.Win32Exception)
                             {
                                 success = false;
+                                InvokeCloseForm();
                                 return;
                             }
                             catch (Exception ex)
@@ -163,6 +164,7 @@ namespace Object_Desktop_Manager
                                 ExceptionManager.SaveException(ex, "Trying to restart OD for UAC priveleges");
                                 success = false;
                                 Program.Common.ShowToast_Information("A problem has occurred while starting the installation process. Please try again or contact support.");
+                                InvokeCloseForm();
                                 return;
                             }
 

@@ -811,18 +811,19 @@ namespace Object_Desktop_Manager.Model
                     State = InitializeState();
                     break;
             }
+            // The auto-install id is cleared once its download ends in any result, so a later
+            // restart does not try to install it again; only a successful download that goes on
+            // to its install starts the product once that install completes.
+            if (Options.AutoInstallProductId == ProductId)
+            {
+                _AutoRunAfterInstall = LastResult == DownloadManager.DownloadResults.Success && InitiateInstallAfterDownload;
+                Options.AutoInstallProductId = 0;
+            }
+
             // After any result the downloader reference and install flag are reset, so the next
             // DownloadAndInstall starts from a clean state.
             _Downloader = null;
             InitiateInstallAfterDownload = false;
-
-            // The auto-install id is cleared once its download ends in any result, so a later
-            // restart does not try to install it again; the install that follows still starts it.
-            if (Options.AutoInstallProductId == ProductId)
-            {
-                _AutoRunAfterInstall = true;
-                Options.AutoInstallProductId = 0;
-            }
         }
 
         /// <summary>
@@ -872,6 +873,7 @@ namespace Object_Desktop_Manager.Model
             await Program.Common.ShowMessage("Installation Error", message);
             State = InitializeState();
             InitiateInstallAfterDownload = false;
+            _AutoRunAfterInstall = false;
 
             ProgressPanel.Visibility = System.Windows.Visibility.Collapsed;
             StatusVisibility = System.Windows.Visibility.Collapsed;
