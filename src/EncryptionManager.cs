@@ -7,82 +7,16 @@ namespace Object_Desktop_Manager
     public class EncryptionManager
     {
         /// <summary>
-        /// Values written by this build carry this prefix and are AES based. Anything
-        /// without the prefix is the legacy format (TripleDES with an MD5-derived key),
-        /// which stays the default whenever the machine permits MD5 so already-stored
-        /// values (license/machine keys) keep decrypting. Because it also falls back to
-        /// legacy when the machine cannot support AES but can still do MD5, neither
-        /// FIPS mode nor FIPS-disabled mode should break existing installs.
+        /// Values written by this build carry this prefix and are AES based (CBC with a random
+        /// IV). Anything without the prefix is the legacy format (TripleDES with an MD5-derived
+        /// key), which is still read so already-stored values (license/machine keys) keep
+        /// decrypting, and is no longer written.
         /// </summary>
         private const string FIPS_PREFIX = "FIPS1:";
 
-        /// <summary>
-        /// True once we have confirmed the machine can actually create an MD5 provider.
-        /// On FIPS-enforced Windows this fails, after which we must avoid every MD5 call
-        /// (indirect hashers such as MD5CryptoServiceProvider included).
-        /// </summary>
-        private static bool? _LegacyFormatAvailable;
-        private static bool LegacyFormatAvailable
-        {
-            get
-            {
-                if (!_LegacyFormatAvailable.HasValue)
-                {
-                    try
-                    {
-                        using (new MD5CryptoServiceProvider()) { _LegacyFormatAvailable = true; }
-                    }
-                    catch (Exception)
-                    {
-                        _LegacyFormatAvailable = false;
-                        Logger.Error.Log(Logger.LoggerTypes.Warning,
-                            "MD5 is unavailable on this machine (FIPS policy); using AES for machine-local values.");
-                    }
-                }
-                return _LegacyFormatAvailable.Value;
-            }
-        }
-
         public static string EncryptString(string Message, string Passphrase)
         {
-            // MD5 unavailable (e.g. on FIPS-enforced machines): use the AES format.
-            if (!LegacyFormatAvailable)
-            {
-                return FIPS_PREFIX + Convert.ToBase64String(FipsEncrypt(Message, Passphrase));
-            }
-
-            /* this same passphrase will decrypt this */
-            byte[] results;
-            UTF8Encoding UTF8 = new UTF8Encoding();
-            MD5CryptoServiceProvider hashProvider = new MD5CryptoServiceProvider();
-            byte[] TDESKey = hashProvider.ComputeHash(UTF8.GetBytes(Passphrase));
-
-            // Step 3, setup the encoder
-            TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
-
-            TDESAlgorithm.Key = TDESKey;
-            TDESAlgorithm.Mode = CipherMode.ECB;
-            TDESAlgorithm.Padding = PaddingMode.PKCS7;
-
-            // Step 4. Convert the input string to a byte[]
-            byte[] DataToEncrypt = UTF8.GetBytes(Message);
-
-            try
-            {
-                // Step 5. Attempt to encrypt the string
-                ICryptoTransform Encryptor = TDESAlgorithm.CreateEncryptor();
-                results = Encryptor.TransformFinalBlock(DataToEncrypt, 0, DataToEncrypt.Length);
-            }
-            finally
-            {
-                // Clear the TripleDes and Hashprovider services of any sensitive 
-                // information
-                TDESAlgorithm.Clear();
-                hashProvider.Clear();
-            }
-
-            // Step 6. Return the encrypted string as a base64 encoded string
-            return Convert.ToBase64String(results);
+            return FIPS_PREFIX + Convert.ToBase64String(FipsEncrypt(Message, Passphrase));
         }
 
         public static string DecryptString(string Message, string Passphrase)

@@ -78,7 +78,7 @@ namespace Object_Desktop_Manager
                     }
                     else
                     {
-                        topLine.AppendLine("[" + System.DateTime.Now.ToString("yyyy/MM/dd hh:mm:ss.ffffff") + "] " + type.ToString().PadRight(10) + " : " + message);
+                        topLine.AppendLine("[" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.ffffff") + "] " + type.ToString().PadRight(10) + " : " + message);
                     }
                     if (ex != null)
                     {

@@ -837,19 +837,20 @@ namespace Object_Desktop_Manager
 				try
 				{
 					var registryHive = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Themes\Personalize";
-					var registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryHive, true);
+					using (var registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryHive, true))
+					{
+						if(registryKey == null) return true;
 
-					if(registryKey == null) return true;
+						var subkey = registryKey.GetValue("AppsUseLightTheme");
 
-					var subkey = registryKey.GetValue("AppsUseLightTheme");
+						if (subkey == null) return true;
 
-					if (subkey == null) return true;
+						// A DWORD of 0 means apps use the dark theme. A non-DWORD value makes the cast
+						// throw, and the getter then falls back to light.
+						if ((int)subkey == 0) return false; // 0 = dark mode
 
-					// A DWORD of 0 means apps use the dark theme. A non-DWORD value makes the cast
-					// throw, and the getter then falls back to light.
-					if ((int)subkey == 0) return false; // 0 = dark mode
-
-					return true;
+						return true;
+					}
 				}
 				catch (Exception)
 				{

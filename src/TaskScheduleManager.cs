@@ -164,16 +164,18 @@ namespace Object_Desktop_Manager
                                 startInfo.WorkingDirectory = System.Windows.Forms.Application.StartupPath;
                                 startInfo.FileName = "ObjectDesktopManager.exe";
                                 startInfo.Arguments = $"/uacdeletetask";
-                                Process process = new Process
+                                using (Process process = new Process
                                 {
                                     StartInfo = startInfo,
                                     EnableRaisingEvents = true
-                                };
-                                process.Start();
-                                // Blocks the calling thread until the elevated process ends; if
-                                // the user cancels the UAC prompt, Start throws a Win32Exception
-                                // with ERROR_CANCELLED, which lands in the catch below.
-                                process.WaitForExit();
+                                })
+                                {
+                                    process.Start();
+                                    // Blocks the calling thread until the elevated process ends; if
+                                    // the user cancels the UAC prompt, Start throws a Win32Exception
+                                    // with ERROR_CANCELLED, which lands in the catch below.
+                                    process.WaitForExit();
+                                }
                                 ts.RootFolder.RegisterTaskDefinition(taskName, taskDefinition, TaskCreation.CreateOrUpdate, null, null, TaskLogonType.InteractiveToken, null);
                             }
                             catch (Exception ee)

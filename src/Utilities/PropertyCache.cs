@@ -23,7 +23,7 @@ namespace Object_Desktop_Manager.Utilities
             get
             {
                 // This lazy creation has no lock of its own. Callers reach it from inside
-                // InternalGetCollectionLock, except GetPropertyGettersOfType.
+                // InternalGetCollectionLock.
                 if (_internalGetCollection == null)
                 {
                     _internalGetCollection = new ReflectiveCacheCollection<PropertyGetCacheEntry>();
@@ -51,8 +51,8 @@ namespace Object_Desktop_Manager.Utilities
         {
             get
             {
-                // Same lazy creation for setters. Only callers that hold InternalSetCollectionLock
-                // avoid creating it twice.
+                // Same lazy creation for setters. Callers reach it from inside
+                // InternalSetCollectionLock.
                 if (_internalSetCollection == null)
                 {
                     _internalSetCollection = new ReflectiveCacheCollection<PropertySetCacheEntry>();
@@ -87,7 +87,7 @@ namespace Object_Desktop_Manager.Utilities
             PropertyGetCacheEntry cacheEntry = null;
 
             // The lookup and the later caching happen under separate locks. Two threads that both
-            // miss can both try to add the entry, and the second add throws ArgumentException.
+            // miss both call CachePropertyGetter, and the second one gets the first one's entry.
             lock (InternalGetCollectionLock)
                 cacheEntry = InternalGetCollection[instanceType, propertyName];
 
@@ -125,9 +125,8 @@ namespace Object_Desktop_Manager.Utilities
         /// <returns>The <see cref="PropertyInfo"/> objects that represent the requested properties.</returns>
         public static IEnumerable<PropertyInfo> GetPropertyInfos(Type instanceType)
         {
-            // Entries for unreadable properties have a null Info, so this sequence can contain
-            // null elements.
-            return PropertyCache.GetPropertyGettersOfType(instanceType).Select(c => c.Value.Info);
+            // Entries for unreadable properties have a null Info and are left out.
+            return PropertyCache.GetPropertyGettersOfType(instanceType).Where(c => c.Value.Info != null).Select(c => c.Value.Info);
         }
 
         #endregion
@@ -185,8 +184,7 @@ namespace Object_Desktop_Manager.Utilities
                 }
                 else
                 {
-                    // For a static property, instance may be null; the delegate ignores it once
-                    // the cast passes.
+                    // For a static property, instance may be null; the delegate does not use it.
                     returnValue = cacheEntry.Delegate(instance);
                     return true;
                 }
@@ -248,9 +246,8 @@ namespace Object_Desktop_Manager.Utilities
             if (propertyInfo == null)
                 throw new InvalidOperationException("A property of the name " + actualPropertyName + " could not be found.");
 
-            // The cache key is propertyInfo.Name, the actual name, so renderedPropertyName has no
-            // effect on where the entry is stored.
-            return CachePropertyGetter(instanceType, propertyInfo);
+            // The entry is stored under renderedPropertyName, so lookups by that name find it.
+            return CachePropertyGetter(instanceType, propertyInfo, renderedPropertyName);
         }
 
 
@@ -259,8 +256,9 @@ namespace Object_Desktop_Manager.Utilities
         /// </summary>
         /// <param name="instanceType">The <see cref="Type"/> that owns the property.</param>
         /// <param name="propertyInfo">The <see cref="PropertyInfo"/> of the property that will be cached.</param>
+        /// <param name="renderedPropertyName">The name used to identify the property; null for the property's own name.</param>
         /// <returns>A <see cref="PropertyGet"/> delegate to the property getter.</returns>
-        public static PropertyGet CachePropertyGetter(Type instanceType, PropertyInfo propertyInfo)
+        public static PropertyGet CachePropertyGetter(Type instanceType, PropertyInfo propertyInfo, string renderedPropertyName = null)
         {
             if (instanceType == null)
                 throw new ArgumentNullException("instanceType");
@@ -268,10 +266,15 @@ namespace Object_Desktop_Manager.Utilities
             if (propertyInfo == null)
                 throw new ArgumentNullException("propertyInfo");
 
-            string renderedPropertyName = propertyInfo.Name;
+            renderedPropertyName = renderedPropertyName ?? propertyInfo.Name;
 
             lock (InternalGetCollectionLock)
             {
+                // A property cached already, by another thread or an earlier call, keeps its entry.
+                PropertyGetCacheEntry cached = InternalGetCollection[instanceType, renderedPropertyName];
+                if (cached != null)
+                    return cached.Delegate;
+
                 PropertyGetCacheEntry entry = new PropertyGetCacheEntry(renderedPropertyName);
 
                 if (propertyInfo.CanRead == false)
@@ -294,15 +297,17 @@ namespace Object_Desktop_Manager.Utilities
 
                 ILGenerator il = getter.GetILGenerator();
 
-                il.Emit(OpCodes.Ldarg_0);
-                // Castclass rather than unbox: the emitted getter assumes instanceType is a
-                // reference type. For a static property no instance is needed, yet the argument is
-                // still cast, so a null instance passes the cast and the static getter runs.
-                il.Emit(OpCodes.Castclass, instanceType);
+                // A static getter takes no instance. A struct instance is unboxed to the address
+                // its getter needs; a class instance is cast.
+                if (!getMethod.IsStatic)
+                {
+                    il.Emit(OpCodes.Ldarg_0);
+                    il.Emit(instanceType.IsValueType ? OpCodes.Unbox : OpCodes.Castclass, instanceType);
+                }
 
                 // Callvirt dispatches to overrides and also null-checks the instance. Plain Call
-                // is used for non-virtual and static getters.
-                if (getMethod.IsVirtual)
+                // is used for non-virtual and static getters, and for struct getters.
+                if (getMethod.IsVirtual && !instanceType.IsValueType)
                     il.Emit(OpCodes.Callvirt, getMethod);
                 else
                     il.Emit(OpCodes.Call, getMethod);
@@ -321,9 +326,8 @@ namespace Object_Desktop_Manager.Utilities
                 entry.Info = propertyInfo;
                 entry.Delegate = getterDelegate;
 
-                // The indexer setter passes throwErrorOnDuplicate as true. Caching the same
-                // property name twice for one type throws ArgumentException, even from inside this
-                // lock.
+                // The indexer setter passes throwErrorOnDuplicate as true; the check above keeps
+                // this add from meeting a name already cached.
                 InternalGetCollection[instanceType, renderedPropertyName] = entry;
                 return getterDelegate;
             }
@@ -435,9 +439,8 @@ namespace Object_Desktop_Manager.Utilities
             if (propertyInfo == null)
                 throw new InvalidOperationException("A property of the name " + actualPropertyName + " could not be found.");
 
-            // As with the getter overload, the entry is stored under the actual property name and
-            // renderedPropertyName is not used.
-            return CachePropertySetter(instanceType, propertyInfo);
+            // As with the getter overload, the entry is stored under renderedPropertyName.
+            return CachePropertySetter(instanceType, propertyInfo, renderedPropertyName);
         }
 
 
@@ -446,8 +449,9 @@ namespace Object_Desktop_Manager.Utilities
         /// </summary>
         /// <param name="instanceType">The <see cref="Type"/> that owns the property.</param>
         /// <param name="propertyInfo">The <see cref="PropertyInfo"/> of the property that will be cached.</param>
+        /// <param name="renderedPropertyName">The name used to identify the property; null for the property's own name.</param>
         /// <returns>A <see cref="PropertySet"/> delegate to the property setter.</returns>
-        public static PropertySet CachePropertySetter(Type instanceType, PropertyInfo propertyInfo)
+        public static PropertySet CachePropertySetter(Type instanceType, PropertyInfo propertyInfo, string renderedPropertyName = null)
         {
             if (instanceType == null)
                 throw new ArgumentNullException("instanceType");
@@ -455,10 +459,14 @@ namespace Object_Desktop_Manager.Utilities
             if (propertyInfo == null)
                 throw new ArgumentNullException("propertyInfo");
 
-            string renderedPropertyName = propertyInfo.Name;
+            renderedPropertyName = renderedPropertyName ?? propertyInfo.Name;
 
             lock (InternalSetCollectionLock)
             {
+                PropertySetCacheEntry cached = InternalSetCollection[instanceType, renderedPropertyName];
+                if (cached != null)
+                    return cached.Delegate;
+
                 PropertySetCacheEntry entry = new PropertySetCacheEntry(renderedPropertyName);
 
                 if (propertyInfo.CanWrite == false)
@@ -481,8 +489,13 @@ namespace Object_Desktop_Manager.Utilities
 
                 ILGenerator il = setter.GetILGenerator();
 
-                il.Emit(OpCodes.Ldarg_0);
-                il.Emit(OpCodes.Castclass, instanceType);
+                // As in the getter: no instance for a static setter, and the boxed struct itself
+                // is set, not a copy.
+                if (!setMethod.IsStatic)
+                {
+                    il.Emit(OpCodes.Ldarg_0);
+                    il.Emit(instanceType.IsValueType ? OpCodes.Unbox : OpCodes.Castclass, instanceType);
+                }
 
                 il.Emit(OpCodes.Ldarg_1);
 
@@ -491,12 +504,11 @@ namespace Object_Desktop_Manager.Utilities
                     // Primitive values go through Convert.To<TypeName>(object), so a boxed int can
                     // set a long property and a string such as "5" can set an int property. The
                     // method is looked up by the type's short name, for example "ToInt32" for
-                    // System.Int32. A primitive with no matching Convert method would make
-                    // GetMethod return null here.
-                    if (propertyInfo.PropertyType.IsPrimitive)
-                        il.Emit(
-                            OpCodes.Call,
-                            typeof(Convert).GetMethod("To" + propertyInfo.PropertyType.Name, BindingFlags.Static | BindingFlags.Public, null, new Type[] { typeof(object) }, null));
+                    // System.Int32. A primitive with no matching Convert method (IntPtr, UIntPtr) is
+                    // unboxed like any other struct.
+                    MethodInfo convertMethod = propertyInfo.PropertyType.IsPrimitive ? typeof(Convert).GetMethod("To" + propertyInfo.PropertyType.Name, BindingFlags.Static | BindingFlags.Public, null, new Type[] { typeof(object) }, null) : null;
+                    if (convertMethod != null)
+                        il.Emit(OpCodes.Call, convertMethod);
                     else
                         il.Emit(OpCodes.Unbox_Any, propertyInfo.PropertyType);
                 }
@@ -504,8 +516,8 @@ namespace Object_Desktop_Manager.Utilities
                     il.Emit(OpCodes.Castclass, propertyInfo.PropertyType);
 
                 // Callvirt is used for virtual setters so that overrides in derived types are
-                // honored; plain Call is used for non-virtual and static setters.
-                if (setMethod.IsVirtual)
+                // honored; plain Call is used for non-virtual, static and struct setters.
+                if (setMethod.IsVirtual && !instanceType.IsValueType)
                     il.Emit(OpCodes.Callvirt, setMethod);
                 else
                     il.Emit(OpCodes.Call, setMethod);
@@ -516,8 +528,7 @@ namespace Object_Desktop_Manager.Utilities
                 entry.Info = propertyInfo;
                 entry.Delegate = setterDelegate;
 
-                // The same duplicate rule applies here: a second CachePropertySetter call for a
-                // name already cached throws ArgumentException.
+                // As for getters, a name already cached was returned above before this add.
                 InternalSetCollection[instanceType, renderedPropertyName] = entry;
                 return setterDelegate;
             }
@@ -530,9 +541,8 @@ namespace Object_Desktop_Manager.Utilities
         /// <param name="instanceType">The <see cref="Type"/> to cache the property setters from.</param>
         public static void CacheSetPropertiesOfType(Type instanceType)
         {
-            // Every declared property is cached. Calling this twice for the same type, or after
-            // any single property of it was cached, throws ArgumentException on the duplicate
-            // names.
+            // Every declared property is cached. Properties of the type that are already cached
+            // keep their entries.
             foreach (PropertyInfo property in instanceType.GetProperties(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 CachePropertySetter(instanceType, property);
         }
@@ -543,8 +553,7 @@ namespace Object_Desktop_Manager.Utilities
         /// <param name="instanceType">The <see cref="Type"/> to cache the property getters from.</param>
         public static void CacheGetPropertiesOfType(Type instanceType)
         {
-            // Because every property is added, any property already cached for this type makes
-            // this call throw ArgumentException on the duplicate.
+            // Every property is added; any property already cached for this type keeps its entry.
             foreach (PropertyInfo property in instanceType.GetProperties(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 CachePropertyGetter(instanceType, property);
         }
@@ -557,27 +566,26 @@ namespace Object_Desktop_Manager.Utilities
         /// <returns>A <see cref="Dictionary"/> of <see cref="PropertyGetCacheEntry"/> objects that represent the property getters of the <paramref name="instanceType"/> are represented because of the key of their property name.</returns>
         public static Dictionary<string, PropertyGetCacheEntry> GetPropertyGettersOfType(Type instanceType)
         {
-            // This indexer returns a copy of the per-type dictionary, so changing the returned
-            // dictionary does not change the cache. The read also takes no lock.
-            Dictionary<string, PropertyGetCacheEntry> gets = InternalGetCollection[instanceType];
-
-            // Null means nothing is cached for the type yet. Once a single property has been
-            // cached, the type's dictionary holds only the properties cached so far.
-            if (gets == null)
+            lock (InternalGetCollectionLock)
             {
+                // Properties cached one at a time before this call are kept, and the rest of the
+                // type's properties are added, so the result holds them all.
                 CacheGetPropertiesOfType(instanceType);
-                gets = InternalGetCollection[instanceType];
-            }
 
-            // A type with no properties leaves no entry at all, so an empty dictionary is stored.
-            // That stops the full scan from being repeated on later calls.
-            if (gets == null)
-            {
-                gets = new Dictionary<string, PropertyGetCacheEntry>();
-                InternalGetCollection[instanceType] = gets;
-            }
+                // This indexer returns a copy of the per-type dictionary, so changing the returned
+                // dictionary does not change the cache.
+                Dictionary<string, PropertyGetCacheEntry> gets = InternalGetCollection[instanceType];
 
-            return gets;
+                // A type with no properties leaves no entry at all, so an empty dictionary is
+                // stored and returned.
+                if (gets == null)
+                {
+                    gets = new Dictionary<string, PropertyGetCacheEntry>();
+                    InternalGetCollection[instanceType] = gets;
+                }
+
+                return gets;
+            }
         }
 
 
@@ -588,25 +596,22 @@ namespace Object_Desktop_Manager.Utilities
         /// <returns>A <see cref="Dictionary"/> of <see cref="PropertySetCacheEntry"/> objects that represent the property setters of the <paramref name="instanceType"/> are represented because of the key of their property name.</returns>
         public static Dictionary<string, PropertySetCacheEntry> GetPropertySettersOfType(Type instanceType)
         {
-            // As with the getters, this returns a copy, is read without the set lock, and may hold
-            // only the properties already cached for the type.
-            Dictionary<string, PropertySetCacheEntry> sets = InternalSetCollection[instanceType];
-
-            if (sets == null)
+            lock (InternalSetCollectionLock)
             {
+                // As with the getters, every property of the type is cached first, and this
+                // returns a copy.
                 CacheSetPropertiesOfType(instanceType);
-                sets = InternalSetCollection[instanceType];
-            }
+                Dictionary<string, PropertySetCacheEntry> sets = InternalSetCollection[instanceType];
 
-            // An empty dictionary is stored for a type with no properties, so it is not scanned
-            // again.
-            if (sets == null)
-            {
-                sets = new Dictionary<string, PropertySetCacheEntry>();
-                InternalSetCollection[instanceType] = sets;
-            }
+                // An empty dictionary is stored and returned for a type with no properties.
+                if (sets == null)
+                {
+                    sets = new Dictionary<string, PropertySetCacheEntry>();
+                    InternalSetCollection[instanceType] = sets;
+                }
 
-            return sets;
+                return sets;
+            }
         }
 
 

@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using System.Security.Cryptography;
 using Xunit;
 
@@ -14,22 +12,23 @@ namespace Object_Desktop_Manager.Tests
         private const string Token = "token-6f1c2d9e";
 
         [Fact]
-        public void LegacyValueDecryptsToWhatWasEncrypted()
+        public void StoredValueDecryptsToWhatWasEncrypted()
         {
             var encrypted = EncryptionManager.EncryptString(Token, Passphrase);
+            var again = EncryptionManager.EncryptString(Token, Passphrase);
 
+            // A random IV each time: the same text never gives the same stored value.
+            Assert.NotEqual(encrypted, again);
             Assert.DoesNotContain(Token, encrypted);
             Assert.Equal(Token, EncryptionManager.DecryptString(encrypted, Passphrase));
+            Assert.Equal(Token, EncryptionManager.DecryptString(again, Passphrase));
         }
 
         [Fact]
-        public void FipsPrefixedValueDecryptsToWhatWasEncrypted()
+        public void LegacyValueStillDecrypts()
         {
-            // The AES form is written only where MD5 is unavailable, so it is made directly here.
-            var fipsEncrypt = typeof(EncryptionManager).GetMethod("FipsEncrypt", BindingFlags.NonPublic | BindingFlags.Static);
-            var payload = (byte[])fipsEncrypt.Invoke(null, new object[] { Token, Passphrase });
-
-            Assert.Equal(Token, EncryptionManager.DecryptString("FIPS1:" + Convert.ToBase64String(payload), Passphrase));
+            // Token as an earlier build stored it (TripleDES, MD5 key of Passphrase).
+            Assert.Equal(Token, EncryptionManager.DecryptString("2uxDThLhazpAh0687gwZLg==", Passphrase));
         }
 
         [Fact]
