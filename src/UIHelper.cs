@@ -35,8 +35,8 @@ namespace Object_Desktop_Manager
             {
                 var child = VisualTreeHelper.GetChild(parent, i);
 
-                // Only elements that are not of type T are searched further; a T whose name does
-                // not match is skipped together with its whole subtree.
+                // Elements that are not of type T, and a T whose name does not match, are searched
+                // further, so a matching T nested inside another T is found.
                 if (!(child is T t))
                 {
                     foundChild = FindChild<T>(child, childName);
@@ -52,6 +52,10 @@ namespace Object_Desktop_Manager
                         foundChild = (T)child;
                         break;
                     }
+
+                    foundChild = FindChild<T>(child, childName);
+
+                    if (foundChild != null) break;
                 }
                 else
                 {

@@ -279,6 +279,8 @@ namespace Object_Desktop_Manager
                 File.Delete(downloadedUpdate);
                 File.Delete(updatePath);
                 ExceptionManager.SaveException(ex, "Trying to delete Object Desktop update from temp folder" );
+                CloseForm();
+                return;
             }
 
             //Are updates enabled?
@@ -327,6 +329,8 @@ namespace Object_Desktop_Manager
                     ExceptionManager.SaveException(ex, "Trying to update Object Desktop, Path: " + Application.StartupPath + ", Arguments: " + updaterArguments);
                     //If we couldn't start the Updater correctly we'll delete the download so we can try again later
                     File.Delete(updatePath);
+                    CloseForm();
+                    return;
                 }
                 finally
                 {

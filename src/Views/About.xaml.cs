@@ -14,9 +14,8 @@ namespace Object_Desktop_Manager.Views
 
             ProductVersion.Content = "Version " + Program.Common.GetProductInformationalVersion();
             FileVersion.Text = Program.Common.GetFileVersion();
-            // "hh" is a 12-hour clock with no AM/PM marker, so morning and evening times look the
-            // same.
-            FileDate.Text = Program.Common.GetFileDate().ToString("yyyy/MM/dd hh:mm:ss");
+            // "HH" is a 24-hour clock, so morning and evening times differ.
+            FileDate.Text = Program.Common.GetFileDate().ToString("yyyy/MM/dd HH:mm:ss");
         }
 
         private void Close_Click(object sender, RoutedEventArgs e)

@@ -39,6 +39,7 @@ namespace Object_Desktop_Manager.Views
             {
                 this.textBoxDownloadLocation.Text = folderPicker.SelectedPath;
             }
+            folderPicker.Dispose();
         }
 
         private void OpenFolder_Click(object sender, RoutedEventArgs e)
@@ -53,6 +54,7 @@ namespace Object_Desktop_Manager.Views
                 // spaces reach explorer as one argument.
                 prc.StartInfo.Arguments = "\"" + folder.Replace("\"", string.Empty) + "\"";
                 prc.Start();
+                prc.Dispose();
             }
         }
 

@@ -10,8 +10,8 @@ namespace Object_Desktop_Manager.Views
   public partial class ODNTOptions : UserControl
   {
     /// <summary>
-    /// Set by SaveProperties when a setting that changes the product list differs; it is never
-    /// reset to false.
+    /// Set by SaveProperties when a setting that changes the product list differs; Apply_Click
+    /// resets it to false once the product data refresh is started.
     /// </summary>
     private bool RefreshProductInfo { get; set; } = false;
 
@@ -113,6 +113,7 @@ namespace Object_Desktop_Manager.Views
         // Product data is refreshed only after the new options are saved, so the request uses
         // them.
         window.Vm?.Task_UpdateInstallerInfo(false);
+        this.RefreshProductInfo = false;
 
         Common.ShowToast_Information("Refreshing product data");
       }

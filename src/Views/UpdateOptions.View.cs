@@ -209,6 +209,7 @@ namespace Object_Desktop_Manager.Views
 
       if (infoOpenPath.ShowDialog() == System.Windows.Forms.DialogResult.OK)
         this.textBoxDownloadLocation.Text = infoOpenPath.SelectedPath;
+      infoOpenPath.Dispose();
     }
 
     #endregion

@@ -76,7 +76,7 @@ namespace Object_Desktop_Manager.ViewModel.Dialogs
             tcs?.TrySetResult(DialogResult.Affirmative);
 
             if (!String.IsNullOrEmpty(ConfirmButtonLink))
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Properties.Settings.Default.URL_RESET_PASSWORD));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ConfirmButtonLink));
         }
 
         /// <summary>

@@ -102,9 +102,10 @@ namespace Object_Desktop_Manager.ViewModel.Dialogs
             }
             else
             {
-                // A failed product login takes the cancel path: the result is Canceled, the
-                // account menu is hidden and the prompt is postponed, while the dialog stays open.
-                ExecuteCancelCommand();
+                // On failure the dialog stays open for another attempt; the result is not
+                // completed and no postponement is recorded.
+                window.Vm.LoginText = "Login";
+                window.Vm.AccountMenuVisibility = Visibility.Collapsed;
             }
         }
 
