@@ -272,9 +272,10 @@ namespace Object_Desktop_Manager
                                         DownloadRetryCount++;
                                         lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                                     }
-                                    else if (lastResult == DownloadResults.Timeout)
+                                    else if (lastResult == DownloadResults.Timeout && DownloadRetryCount <= 5)
                                     {
                                         System.Threading.Thread.Sleep(5000); //small sleep to basically wait for the entire network to settle down? 
+                                        DownloadRetryCount++;
                                         lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                                     }
                                     else
@@ -304,7 +305,8 @@ namespace Object_Desktop_Manager
                                 //assumption - download timeout was caused by a file not being there as it was rebuilt on the back end.
                                 innerRetryCount++;
                                 System.Threading.Thread.Sleep(5000);
-                                lastResult = Download(prod, startPoint, prod.InstallInfo.InstallerSize, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
+                                //resume after the bytes the timed out attempt already appended to the temp file
+                                lastResult = Download(prod, currBytes, prod.InstallInfo.InstallerSize, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                             }
                         }
 
@@ -483,11 +485,8 @@ namespace Object_Desktop_Manager
                 {
                     streamResponse = webResponse.GetResponseStream();
                     using (Stream streamLocal = this.streamLocal = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.Read))
+                    using (System.Security.Cryptography.MD5 md5Hash = DoMD5Checks ? System.Security.Cryptography.MD5.Create() : null)
                     {
-                        System.Security.Cryptography.MD5 md5Hash = null;
-                        if (DoMD5Checks)
-                            md5Hash = System.Security.Cryptography.MD5.Create();
-
                         int mergeOffset = 0;
                         int progress = 0;
 
@@ -572,7 +571,7 @@ namespace Object_Desktop_Manager
                                                     }
 
                                                     readerLocal.Seek(0, SeekOrigin.End);
-                                                    readerLocal.Write(bMerged, 0, bMerged.Length);
+                                                    readerLocal.Write(bMerged, 0, mergeOffset);
                                                     readerLocal.Close();
 
                                                     continue;

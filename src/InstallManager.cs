@@ -17,8 +17,9 @@ namespace Object_Desktop_Manager
 {
     /// <summary>
     /// Runs queued installs one at a time: a job is Queued when added, Executing while its
-    /// installer runs on a background thread, then Completed and removed. The Jobs list is not
-    /// locked, and it is read from both the caller's thread and the install thread.
+    /// installer runs on a background thread, then Completed and removed. The Jobs list and
+    /// currentJob are used from both the caller's thread and the install thread, so a job is
+    /// added, picked and removed only under a lock on Jobs.
     /// </summary>
     public class InstallManager
     {
@@ -43,11 +44,14 @@ namespace Object_Desktop_Manager
             if (product == null || installProblemCallback == null || postInstallCallback == null)
                 throw new Exception("Invalid InstallJob properties. Null Object Reference error.");
 
-            Jobs.Add(new InstallJob(product, setProductStateCallback, installProblemCallback, postInstallCallback));
-            // The state change is posted to the UI dispatcher because product state is bound to
-            // the UI. Cycle then runs at once, without waiting for the post.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke(setProductStateCallback, Product.States.Queued);
-            Cycle();
+            lock (Jobs)
+            {
+                Jobs.Add(new InstallJob(product, setProductStateCallback, installProblemCallback, postInstallCallback));
+                // The state change is posted to the UI dispatcher because product state is bound to
+                // the UI. Cycle then runs at once, without waiting for the post.
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(setProductStateCallback, Product.States.Queued);
+                Cycle();
+            }
         }
 
         /// <summary>
@@ -141,9 +145,7 @@ namespace Object_Desktop_Manager
                         string illegalChars = new string(Path.GetInvalidFileNameChars()) +
                                               new string(Path.GetInvalidPathChars());
                         Regex r = new Regex(string.Format("[{0}]", Regex.Escape(illegalChars)));
-                        // Replace returns a new string and the result is not kept, so
-                        // install.ProductName goes on unchanged.
-                        r.Replace(install.ProductName, "");
+                        install.ProductName = r.Replace(install.ProductName, "");
 
                         var sProd = new Product
                         {
@@ -388,11 +390,14 @@ namespace Object_Desktop_Manager
 
             // The job is cleared before the next is picked, because SetNextInstall returns at once
             // while currentJob is set.
-            ClearJob();
+            lock (Jobs)
+            {
+                ClearJob();
 
-            //Kick off next install if there are more in the queue.
-            if (Jobs.Count > 0)
-                SetNextInstall();
+                //Kick off next install if there are more in the queue.
+                if (Jobs.Count > 0)
+                    SetNextInstall();
+            }
 
         }
 

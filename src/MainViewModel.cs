@@ -108,10 +108,17 @@ namespace Object_Desktop_Manager
 
                 var runningProcesses = Program.Common.GetProcessListCached(includeBackgroundProcesses:true);
                 bool needsUpdated = false;
+                // Iterates snapshots, taken under the lock that InitializeProducts_Callback holds
+                // while it clears and refills the live collections on another thread.
+                List<Product> primaryProducts, secondaryProducts, legacyProducts;
+                lock (_ProductsLock)
+                {
+                    primaryProducts = _PrimaryProducts.ToList();
+                    secondaryProducts = _SecondaryProducts.ToList();
+                    legacyProducts = _LegacyProducts.ToList();
+                }
                 var refreshedPrimaryProducts = new List<Product>() { };
-                // Iterates a snapshot because InitializeProducts_Callback may clear and refill the
-                // live collection on another thread.
-                foreach (var product in _PrimaryProducts.ToList())
+                foreach (var product in primaryProducts)
                 {
                     var sortOrder = product.GetSortOrder(runningProcesses);
                     if(product.Sort != sortOrder)
@@ -122,7 +129,7 @@ namespace Object_Desktop_Manager
                     refreshedPrimaryProducts.Add(product);
                 }
                 var refreshedSecondaryProducts = new List<Product>() { };
-                foreach (var product in _SecondaryProducts.ToList())
+                foreach (var product in secondaryProducts)
                 {
                     var sortOrder = product.GetSortOrder(runningProcesses);
                     if (product.Sort != sortOrder)
@@ -134,7 +141,7 @@ namespace Object_Desktop_Manager
                 }
 
                 var refreshedLegacyProducts = new List<Product>() { };
-                foreach (var product in _LegacyProducts.ToList())
+                foreach (var product in legacyProducts)
                 {
                     var sortOrder = product.GetSortOrder(runningProcesses);
                     if (product.Sort != sortOrder)
@@ -152,7 +159,7 @@ namespace Object_Desktop_Manager
                     // finishes.
                     GalaSoft.MvvmLight.Threading.DispatcherHelper.UIDispatcher.Invoke(() =>
                     {
-                        InitializeProducts_Callback(new List<List<Product>>() { refreshedPrimaryProducts, refreshedSecondaryProducts, refreshedLegacyProducts }, true);
+                        InitializeProducts_Callback(new List<List<Product>>() { refreshedPrimaryProducts, refreshedSecondaryProducts, refreshedLegacyProducts }, false);
                     });
                 }
             }catch(Exception e)

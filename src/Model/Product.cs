@@ -579,7 +579,7 @@ namespace Object_Desktop_Manager.Model
             InitiateInstallAfterDownload = installAfterDownload;
 
             // is there already a download and install for this product?
-            DispatcherHelper.UIDispatcher.Invoke(() =>
+            bool jobExists = DispatcherHelper.UIDispatcher.Invoke(() =>
             {
                 MainWindow mainWindow = ((MainWindow)System.Windows.Application.Current.MainWindow);
 
@@ -593,7 +593,7 @@ namespace Object_Desktop_Manager.Model
                             product.State == States.Installing)
                         {
                             Logger.Error.Log(Logger.LoggerTypes.Warning, this.Name + " - Previous Download And Install job already exists.");
-                            return;
+                            return true;
                         }
                     }
 
@@ -605,11 +605,14 @@ namespace Object_Desktop_Manager.Model
                             product.State == States.Installing)
                         {
                             Logger.Error.Log(Logger.LoggerTypes.Warning, this.Name + " - Previous Download And Install job already exists.");
-                            return;
+                            return true;
                         }
                     }
                 }
+                return false;
             });
+            if (jobExists)
+                return false;
 
             // previousState is kept so a cancelled or failed UAC prompt can put the product back
             // where it was.
@@ -1210,11 +1213,12 @@ namespace Object_Desktop_Manager.Model
                     case States.Installed:
                         // In the Installed state the Run item is relabelled "Configure" only while
                         // the product is running and its path looks like a settings or
-                        // configuration executable.
+                        // configuration executable; otherwise it reads "Open".
                         DefaultActionButton = GetItemFromActions(Actions.Run);
 
                         if (DefaultActionButton != null)
                         {
+                            DefaultActionButton.Header = "Open";
                             if (Sort == SortOrder.Running && InstallInfo != null && !string.IsNullOrEmpty(InstallInfo.CurrentInstallLocation))
                             {
                                 if (InstallInfo.CurrentInstallLocation.ToLower().Contains("config") ||
