@@ -42,7 +42,7 @@ namespace Object_Desktop_Manager.Tests
         }
 
         [Fact]
-        public void FirstReadsAndWritesSideBySideAllSucceed()
+        public async Task FirstReadsAndWritesSideBySideAllSucceed()
         {
             // A type of its own each round, so that every round starts with nothing cached.
             foreach (var argument in typeof(int).Assembly.GetTypes().Where(t => t.IsPublic && !t.IsGenericTypeDefinition).Take(40))
@@ -58,7 +58,7 @@ namespace Object_Desktop_Manager.Tests
                         Assert.True(PropertyCache.GetValue(instance, type, "Value", out object value));
                         Assert.True(PropertyCache.GetPropertyInfos(type).Any());
                     })).ToArray();
-                    Task.WaitAll(runs);
+                    await Task.WhenAll(runs);
                 }
             }
         }
