@@ -983,7 +983,7 @@ namespace Object_Desktop_Manager
                 if (runningProcess != null)
                 {
                     int recipients = (int)(Win32.BSM.Applications |
-                            Win32.BSM.Schedulables | Win32.BSM.PostMessage);
+                            Win32.BSM.AllComponents | Win32.BSM.PostMessage);
 
                     // Broadcasts the registered show message to every application; the first
                     // instance listens for it. PostMessage does not wait for a reply, and

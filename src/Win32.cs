@@ -13,7 +13,7 @@ namespace Object_Desktop_Manager
         public enum BSM
         {
             // Only BSM_APPLICATIONS selects recipients; the other two add no recipient bit.
-            Schedulables = 0x00000000,
+            AllComponents = 0x00000000,
             PostMessage = 0x00000000,
             Applications = 0x00000008
         }
