@@ -826,9 +826,7 @@ namespace Object_Desktop_Manager
 		private static Microsoft.Win32.RegistryKey GetRegistrySubKey()
 		{
 			var registryHive = @"SOFTWARE\Jalmetro\ObjectDesktop";
-			var registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryHive);
-
-			return registryKey;
+			return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryHive);
 		}
 		public static bool WindowsUseLightTheme
 		{
@@ -841,13 +839,13 @@ namespace Object_Desktop_Manager
 					{
 						if(registryKey == null) return true;
 
-						var subkey = registryKey.GetValue("AppsUseLightTheme");
+						var registryValue = registryKey.GetValue("AppsUseLightTheme");
 
-						if (subkey == null) return true;
+						if (registryValue == null) return true;
 
 						// A DWORD of 0 means apps use the dark theme. A non-DWORD value makes the cast
 						// throw, and the getter then falls back to light.
-						if ((int)subkey == 0) return false; // 0 = dark mode
+						if ((int)registryValue == 0) return false; // 0 = dark mode
 
 						return true;
 					}

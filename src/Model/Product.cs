@@ -901,7 +901,7 @@ namespace Object_Desktop_Manager.Model
             InitiateInstallAfterDownload = false;
             bool autoRun = _AutoRunAfterInstall;
             _AutoRunAfterInstall = false;
-            var task = Task.Run(() =>
+            Task.Run(() =>
             {
                 ProductManager.UpdateProductData(UpdateMe_Callback, User.LoadUserFromRegistry(), ProductId, autoRun);
             });
@@ -1417,14 +1417,14 @@ namespace Object_Desktop_Manager.Model
         /// <returns></returns>
         public SortOrder GetSortOrder(Process[] currentProcessList)
         {
-            var state = SortOrder.NotInstalled;
+            var sortOrder = SortOrder.NotInstalled;
             if (State == States.Installed)
             {
-                state = SortOrder.Installed;
+                sortOrder = SortOrder.Installed;
             }
             if (State == States.UpdateAvailable)
             {
-                state = SortOrder.InstalledWithUpdate;
+                sortOrder = SortOrder.InstalledWithUpdate;
             }
 
             if (Program.Common.IsAppRunning(currentProcessList, this))
@@ -1436,13 +1436,13 @@ namespace Object_Desktop_Manager.Model
                     InstallInfo.CurrentInstallLocation = InstallInfo.CurrentInstallLocation.Replace("tiles.exe", "tilesconfig.exe");
                 }
 
-                state = SortOrder.Running;
+                sortOrder = SortOrder.Running;
                 if (State == States.UpdateAvailable)
                 {
-                    state = SortOrder.RunningWithUpdate;
+                    sortOrder = SortOrder.RunningWithUpdate;
                 }
             }
-            return state;
+            return sortOrder;
         }
 
         /// <summary>
@@ -1669,8 +1669,8 @@ namespace Object_Desktop_Manager.Model
             }
             // The "added to queue" toast shows only when the job was really queued, not after an
             // elevation restart or a failed UAC prompt.
-            bool addedToThread = DownloadAndInstall(true);
-            if (addedToThread)
+            bool addedToQueue = DownloadAndInstall(true);
+            if (addedToQueue)
             {
                 Program.Common.ShowToast_Information(Name + " added to queue");
             }
