@@ -290,8 +290,8 @@ namespace Object_Desktop_Manager
 					// Every backslash is removed, so only a single file name is kept under the
 					// install directory. For example, "%BASE%\sig.bin" becomes "<install
 					// dir>\sig.bin".
-					string badWords = s.Replace("%BASE%", "").Replace("base", "").Replace(@"\", "");
-					s = Path.Combine(Path.GetDirectoryName(product.InstallInfo.CurrentInstallLocation), badWords);
+					string fileName = s.Replace("%BASE%", "").Replace("base", "").Replace(@"\", "");
+					s = Path.Combine(Path.GetDirectoryName(product.InstallInfo.CurrentInstallLocation), fileName);
 					}
 				else
 					{

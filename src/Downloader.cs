@@ -249,12 +249,12 @@ namespace Object_Desktop_Manager
                             //download in chunks for MD5 sum checks
                             for (int i = CurrentMD5CheckIndex + 1; i <= totalMD5Chunks; i++)
                             {
-                                long bytesRemaining = (startPoint - 1) + MD5CheckBufferSize;
-                                if (bytesRemaining > prod.InstallInfo.InstallerSize)
-                                    bytesRemaining = prod.InstallInfo.InstallerSize;
+                                long endPoint = (startPoint - 1) + MD5CheckBufferSize;
+                                if (endPoint > prod.InstallInfo.InstallerSize)
+                                    endPoint = prod.InstallInfo.InstallerSize;
 
                                 //this is just a range of bits; this download is an unknown amount based on where the user was in the downloads
-                                lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
+                                lastResult = Download(prod, startPoint, endPoint, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
 
                                 int InvalidMD5RetryCount = 1;
                                 int DownloadRetryCount = 1;
@@ -263,20 +263,20 @@ namespace Object_Desktop_Manager
                                     if (lastResult == DownloadResults.InvalidMD5 && InvalidMD5RetryCount <= 5)
                                     {
                                         InvalidMD5RetryCount++;
-                                        lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
+                                        lastResult = Download(prod, startPoint, endPoint, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                                     }
                                     else if (lastResult == DownloadResults.InvalidMD5 && DownloadRetryCount <= 5)
                                     {
                                         //do 5 attempts to retry final - this *could* happen due to a temorary error in the datastore. 
                                         System.Threading.Thread.Sleep(5000);
                                         DownloadRetryCount++;
-                                        lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
+                                        lastResult = Download(prod, startPoint, endPoint, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                                     }
                                     else if (lastResult == DownloadResults.Timeout && DownloadRetryCount <= 5)
                                     {
                                         System.Threading.Thread.Sleep(5000); //small sleep to basically wait for the entire network to settle down? 
                                         DownloadRetryCount++;
-                                        lastResult = Download(prod, startPoint, bytesRemaining, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
+                                        lastResult = Download(prod, startPoint, endPoint, ref currBytes, prod.Path_TempDownloads, bDoMD5Checks);
                                     }
                                     else
                                     {
@@ -549,12 +549,12 @@ namespace Object_Desktop_Manager
                                     {
                                         using (Stream readerLocal = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
                                         {
-                                            long seekPos = ((long)CurrentMD5CheckIndex * (long)MD5CheckBufferSize);
+                                            long seekPos = ((long)CurrentMD5CheckIndex * MD5CheckBufferSize);
 
                                             readerLocal.Seek(seekPos, SeekOrigin.Begin);
                                             readerLocal.Read(readData, 0, MD5CheckBufferSize);
-                                            byte[] hashBytes2 = md5Hash.ComputeHash(readData);
-                                            if (!GetMD5HashFromArray(hashBytes2).Equals(prod.InstallInfo.ChunkedMD5[CurrentMD5CheckIndex]))
+                                            byte[] readHashBytes = md5Hash.ComputeHash(readData);
+                                            if (!GetMD5HashFromArray(readHashBytes).Equals(prod.InstallInfo.ChunkedMD5[CurrentMD5CheckIndex]))
                                             {
                                                 //sanity check failed; attempt recovery of file by deleting that block, reseeking, and writing it again
                                                 try

@@ -13,8 +13,8 @@ namespace Object_Desktop_Manager
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            MainViewModel pVm = SimpleIoc.Default.GetInstance<MainViewModel>();
-            Source = pVm.WindowsAccentBrush;
+            MainViewModel mainViewModel = SimpleIoc.Default.GetInstance<MainViewModel>();
+            Source = mainViewModel.WindowsAccentBrush;
             return new SolidColorBrush(new HslColor(Source.Color).Lighten(Amount).ToRgb());
         }
     }
