@@ -86,7 +86,6 @@ namespace Object_Desktop_Manager
             {
                 t = DispatcherHelper.UIDispatcher.BeginInvoke(new Action(() =>
                 {
-                    var placeholder = ((MainWindow)System.Windows.Application.Current.MainWindow).DialogPlaceholder;
                     if (((MainWindow)System.Windows.Application.Current.MainWindow).DialogOverlayGrid != null)
                     {
                         VisualStateManager.GoToElementState(((MainWindow)System.Windows.Application.Current.MainWindow).DialogOverlayGrid, "Hidden", true);
@@ -129,11 +128,11 @@ namespace Object_Desktop_Manager
                 throw new TypeLoadException(string.Format("The \"{0}\" View Model type must derive from {1}", viewModelType.FullName, typeof(BaseDialogViewModel)));
 
             // Confirm the View Control is derived correctly
-            Type viewModelTypeResult = typeof(BaseDialogView<>).MakeGenericType(viewModelType);
+            Type baseViewType = typeof(BaseDialogView<>).MakeGenericType(viewModelType);
             // The view must derive from BaseDialogView of exactly this view model type.
             // CreateDialogView casts to that type.
-            if (!viewModelTypeResult.IsAssignableFrom(viewType))
-                throw new TypeLoadException("The \"" + viewType.FullName + "\" View type must derive from " + viewModelTypeResult.FullName);
+            if (!baseViewType.IsAssignableFrom(viewType))
+                throw new TypeLoadException("The \"" + viewType.FullName + "\" View type must derive from " + baseViewType.FullName);
 
             _dialogControlMap.Add(viewModelType, viewType);
         }

@@ -813,21 +813,21 @@ namespace Object_Desktop_Manager.Utilities
             if (type == null)
                 throw new ArgumentNullException("type");
 
-            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> types))
+            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> members))
             {
                 // Item names are compared with the default ordinal string comparer, so "Name" and
                 // "name" are separate entries.
-                if (types.ContainsKey(itemName) && throwErrorOnDuplicate)
+                if (members.ContainsKey(itemName) && throwErrorOnDuplicate)
                     throw new ArgumentException("A " + typeof(T).Name + " already exists with the same name.");
 
-                types[itemName] = cacheItem;
+                members[itemName] = cacheItem;
             }
             else
             {
-                types = new Dictionary<string, T>();
-                types[itemName] = cacheItem;
+                members = new Dictionary<string, T>();
+                members[itemName] = cacheItem;
 
-                this[type.AssemblyQualifiedName] = types;
+                this[type.AssemblyQualifiedName] = members;
             }
         }
 
@@ -843,9 +843,9 @@ namespace Object_Desktop_Manager.Utilities
             if (type == null)
                 throw new ArgumentNullException("type");
 
-            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> types))
+            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> members))
             {
-                if (types.TryGetValue(itemName, out T val))
+                if (members.TryGetValue(itemName, out T val))
                     return val;
                 else
                     return default(T);
@@ -865,8 +865,8 @@ namespace Object_Desktop_Manager.Utilities
             if (type == null)
                 throw new ArgumentNullException("type");
 
-            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> types))
-                return types.Values;
+            if (this.TryGetValue(type.AssemblyQualifiedName, out Dictionary<string, T> members))
+                return members.Values;
             else
                 return null;
         }

@@ -127,8 +127,8 @@ namespace Object_Desktop_Manager.ViewModel.Dialogs
 
             await DispatcherHelper.UIDispatcher.BeginInvoke(new Action(() =>
             {
-                MainWindow x = (MainWindow)Application.Current.MainWindow;
-                x.Vm.ShowAccountLogin();
+                MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+                mainWindow.Vm.ShowAccountLogin();
             }));
         }
 
