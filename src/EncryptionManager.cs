@@ -31,14 +31,14 @@ namespace Object_Desktop_Manager
             MD5CryptoServiceProvider hashProvider = new MD5CryptoServiceProvider();
             byte[] TDESKey = hashProvider.ComputeHash(UTF8.GetBytes(Passphrase));
 
-            // Step 3, setup the decoder
+            // Setup the decoder
             TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
             TDESAlgorithm.Key = TDESKey;
             TDESAlgorithm.Mode = CipherMode.ECB;
             TDESAlgorithm.Padding = PaddingMode.PKCS7;
 
             byte[] DataToDecrypt = Convert.FromBase64String(Message);
-            // Step 4. Attempt to decrypt the string
+            // Attempt to decrypt the string
             try
             {
                 ICryptoTransform Decryptor = TDESAlgorithm.CreateDecryptor();
@@ -51,7 +51,7 @@ namespace Object_Desktop_Manager
                 TDESAlgorithm.Clear();
                 hashProvider.Clear();
             }
-            // Step 5. Return the decrypted string in UTF8 format
+            // Return the decrypted string in UTF8 format
             return UTF8.GetString(results);
         }
 

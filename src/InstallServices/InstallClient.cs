@@ -1,8 +1,3 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics;
-using System.Runtime.Serialization;
-using global::System;
-
 namespace Object_Desktop_Manager.InstallServices {
     using System.Runtime.Serialization;
     using System;

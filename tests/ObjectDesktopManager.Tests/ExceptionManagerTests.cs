@@ -22,7 +22,7 @@ namespace ExceptionService
 namespace Object_Desktop_Manager.Tests
 {
     /// <summary>
-    /// Job 16: unexpected exceptions are logged and reported to the exception service, whose
+    /// Unexpected exceptions are logged and reported to the exception service, whose
     /// address the test's config points at the endpoint hosted here.
     /// </summary>
     public class ExceptionManagerTests : IDisposable

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace Object_Desktop_Manager.Views.Dialogs
 {
   /// <summary>
-  /// Interaction logic for Login_DialogView.xaml
+  /// Interaction logic for LoginDialogView.xaml
   /// </summary>
   public abstract class LoginDialogView_UserControl : BaseDialogView<ViewModel.Dialogs.LoginDialogViewModel>
   {
